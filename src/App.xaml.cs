@@ -13,8 +13,7 @@ namespace _pelriRix
         }
 
         /// <summary>
-        /// NotifyEngine.Stop is not called: it waits out the 300 s sleep, and the engine thread is a
-        /// background thread.
+        /// NotifyEngine.Stop is not called: the engine thread is a background thread.
         /// </summary>
         protected override void OnExit(ExitEventArgs e)
         {

@@ -28,13 +28,15 @@ namespace _pelriRix.code.Notify
             Type type = Source.GetType();
             // Needs a public parameterless constructor on the runtime type of Source.
             object Destination = Activator.CreateInstance(type);
-            // Unlike the generic overload, this does not check CanWrite, so a type with a get-only
-            // public property makes SetValue throw.
+            // Like the generic overload, get-only properties are skipped.
             foreach (PropertyInfo propInfo in type.GetProperties())
             {
                 PropertyInfo proper = propInfo;
-                object value = proper.GetValue(Source, null);
-                proper.SetValue(Destination, value, null);
+                if (proper.CanWrite)
+                {
+                    object value = proper.GetValue(Source, null);
+                    proper.SetValue(Destination, value, null);
+                }
             }
             return Destination;
         }

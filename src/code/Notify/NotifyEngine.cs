@@ -30,6 +30,10 @@ namespace _pelriRix.code.Notify
         /// Read by the worker thread without locking. It is only ever set to true.
         /// </summary>
         private static bool Cancel = false;
+        /// <summary>
+        /// Set by Stop together with Cancel, so the worker wakes from its wait between polls.
+        /// </summary>
+        private static readonly ManualResetEvent CancelEvent = new ManualResetEvent(false);
         private static Thread EngineThread;
 
         /// <summary>
@@ -92,9 +96,10 @@ namespace _pelriRix.code.Notify
         /// </summary>
         public static void Stop()
         {
-            // Blocks the caller until the loop exits. Because the loop sleeps 300 seconds between
-            // polls, this can take up to about five minutes. Throws if Start was never called.
+            // Blocks the caller until the loop exits: at once when it waits between polls, else
+            // when the poll running now ends. Throws if Start was never called.
             Cancel = true;
+            CancelEvent.Set();
 
             while (EngineThread.IsAlive)
                 Thread.Sleep(500);
@@ -171,8 +176,8 @@ namespace _pelriRix.code.Notify
 
                 Logger.WriteVerboseEntry("NotifyEngine: waiting for 300 seconds...");
                 // The poll interval of 300 seconds equals 300000 ms. It also applies after an
-                // error.
-                Thread.Sleep(Convert.ToInt32(TimeSpan.FromSeconds(300).TotalMilliseconds));
+                // error. Stop ends the wait early.
+                CancelEvent.WaitOne(Convert.ToInt32(TimeSpan.FromSeconds(300).TotalMilliseconds));
 
             }
 
@@ -213,7 +218,10 @@ namespace _pelriRix.code.Notify
                     MainThreadDispatcher.Invoke(addPagerMessagesDeleg, PagerMessages);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Logger.WriteErrorEntry("Error adding pagermessages to the collection.", ex);
+            }
 
 
         }

@@ -40,8 +40,7 @@ namespace _pelriRix.code.Notify
 
 
         /// <summary>
-        /// Throws when the file is missing. An exception during Deserialize leaves the file handle
-        /// open.
+        /// Throws when the file is missing. The file is closed again also when Deserialize throws.
         /// </summary>
         public static object DeSerializeObject(string Filename)
         {
@@ -57,12 +56,18 @@ namespace _pelriRix.code.Notify
                 #region deserialize
 
                 IFormatter formatter = new BinaryFormatter();
-                obj = formatter.Deserialize(s);
+                try
+                {
+                    obj = formatter.Deserialize(s);
+                }
 
                 #endregion
                 #region close stream
 
-                s.Close();
+                finally
+                {
+                    s.Close();
+                }
                 #endregion
                 return obj;
             }

@@ -18,6 +18,7 @@ namespace _pelriRix.code.Notify
         /// De huidige instelling.
         /// </summary>
         static Settings _Current;
+        static readonly object _CurrentLock = new object();
 
         #endregion
 
@@ -63,31 +64,34 @@ namespace _pelriRix.code.Notify
         public WindowState MainWindowState { get; set; }
 
         /// <summary>
-        /// Loaded lazily on first access and not locked, while being read from both the UI and the
-        /// engine thread. An unreadable file silently yields defaults and a new ClientId.
+        /// Loaded lazily on first access, under a lock, since the UI and the engine thread both read
+        /// it. An unreadable file silently yields defaults and a new ClientId.
         /// </summary>
         public static Settings Current
         {
             get
             {
-                if (_Current == null)
+                lock (_CurrentLock)
                 {
-                    if (File.Exists(SettingsFile))
+                    if (_Current == null)
                     {
-                        try
+                        if (File.Exists(SettingsFile))
                         {
-                            _Current = (Settings)Serializer.DeSerializeObject(SettingsFile);
+                            try
+                            {
+                                _Current = (Settings)Serializer.DeSerializeObject(SettingsFile);
+                            }
+                            catch 
+                            {
+                                _Current = new Settings();
+                            }
+                             
                         }
-                        catch 
-                        {
+                        else
                             _Current = new Settings();
-                        }
-                         
                     }
-                    else
-                        _Current = new Settings();
+                    return _Current;
                 }
-                return _Current;
             }
         }
 
