@@ -2,8 +2,6 @@ using System;
 
 namespace _pelriRix.code
 {
-    using System;
-
     class WGSLocation
     {
         #region Properties

@@ -3,7 +3,6 @@ using System.Globalization;
 
 namespace _pelriRix.util
 {
-    using System;
     using System.Xml;
 
     public static class Xml
