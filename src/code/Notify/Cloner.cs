@@ -31,11 +31,10 @@ namespace _pelriRix.code.Notify
             // Like the generic overload, get-only properties are skipped.
             foreach (PropertyInfo propInfo in type.GetProperties())
             {
-                PropertyInfo proper = propInfo;
-                if (proper.CanWrite)
+                if (propInfo.CanWrite)
                 {
-                    object value = proper.GetValue(Source, null);
-                    proper.SetValue(Destination, value, null);
+                    object value = propInfo.GetValue(Source, null);
+                    propInfo.SetValue(Destination, value, null);
                 }
             }
             return Destination;
