@@ -113,8 +113,7 @@ namespace _pelriRix.util
                     return ValueIfNull;
                 else
                 {
-                    string sString = node.InnerText;
-                    return int.Parse(sString);
+                    return int.Parse(node.InnerText);
                 }
             }
             else
@@ -134,10 +133,9 @@ namespace _pelriRix.util
                     return ValueIfNull;
                 else
                 {
-                    string sString = node.InnerText;
                     // bool.Parse accepts only "True" or "False" (case-insensitive, surrounding
                     // spaces allowed). "1" throws.
-                    return bool.Parse(sString);
+                    return bool.Parse(node.InnerText);
                 }
             }
             else
@@ -156,8 +154,7 @@ namespace _pelriRix.util
                     return ValueIfNull;
                 else
                 {
-                    string sString = node.InnerText;
-                    return long.Parse(sString);
+                    return long.Parse(node.InnerText);
                 }
             }
             else
