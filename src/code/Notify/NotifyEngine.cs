@@ -175,9 +175,8 @@ namespace _pelriRix.code.Notify
                 }
 
                 Logger.WriteVerboseEntry("NotifyEngine: waiting for 300 seconds...");
-                // The poll interval of 300 seconds equals 300000 ms. It also applies after an
-                // error. Stop ends the wait early.
-                CancelEvent.WaitOne(Convert.ToInt32(TimeSpan.FromSeconds(300).TotalMilliseconds));
+                // The poll interval also applies after an error. Stop ends the wait early.
+                CancelEvent.WaitOne(TimeSpan.FromSeconds(300));
 
             }
 
